@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using ConfigurationChecker.Models;
+using Newtonsoft.Json;
+
+namespace ConfigurationChecker.Logic
+{
+    public class Configuration
+    {
+        public enum FileType
+        {
+            Json,
+            Xml
+        }
+
+        [NonSerialized] private const string DefaultFileName = "config.json";
+
+        private Configuration()
+        {
+        }
+
+        public string VersionValidataCsp { get; set; }
+        public string VersionCertificateStore { get; set; }
+        public Dictionary<CryptoParam, string> SerialNumberCyribexCertificate { get; set; }
+        public Dictionary<CryptoParam, string> WebServiceOnyxAddress { get; set; }
+        public List<string> LdapAddresses { get; set; }
+        public int WebTimeout { get; set; }
+
+        public static Configuration Instance => _instance;
+
+        private static Configuration _instance { get; } = Load();
+
+
+        public bool Save(string fileName = DefaultFileName)
+        {
+            return Save(this, fileName);
+        }
+
+        public static bool Save(Configuration configuration, string fileName = DefaultFileName,
+            FileType fileType = FileType.Json)
+        {
+            try
+            {
+                switch (fileType)
+                {
+                    case FileType.Json:
+
+                        File.WriteAllText(fileName,
+                            JsonConvert.SerializeObject(configuration, Formatting.Indented));
+                        break;
+
+
+                    case FileType.Xml:
+                        var serializer = new XmlSerializer(typeof(Configuration));
+
+                        using (var fs = new FileStream(fileName, FileMode.Create))
+                        {
+                            serializer.Serialize(fs, configuration);
+                        }
+
+                        break;
+                }
+
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public static Configuration Load(string fileName = DefaultFileName, FileType fileType = FileType.Json)
+        {
+            var conf = new Configuration
+            {
+                LdapAddresses = new List<string>
+                {
+                    "ldap://vcert.pki.example:50001/C=RU",
+                    "ldap://vcert.pki.example:50005/C=RU"
+                },
+                WebTimeout = 10000,
+                SerialNumberCyribexCertificate = new Dictionary<CryptoParam, string>
+                {
+                    {CryptoParam.GOST, "40:50:16:A0:17:4D:7B:D1:D4:0D:C2:D4:60:88:F9:9E"},
+                    {CryptoParam.RSA, "40:60:16:E0:59:CE:31:1C:74:A2:15:A9:60:89:27:C8"}
+                },
+                WebServiceOnyxAddress = new Dictionary<CryptoParam, string>
+                {
+                    {CryptoParam.RSA, "https://edor.example/onyx/OnyxEdoWSService/OnyxEdo"},
+                    {CryptoParam.GOST, "https://edog.example/onyx/OnyxEdoWSService/OnyxEdo"}
+                },
+                VersionCertificateStore = "6.0.453.0",
+                VersionValidataCsp = "6.0.451.0",
+            };
+
+            conf.Save(DefaultFileName);
+            return conf;
+        }
+    }
+}
