@@ -199,14 +199,14 @@ namespace ConfigurationChecker.Models
             scenario.Steps.Add(new AskStep("Версия MS Office",
                 "Версия MS Office соответствует требованиям, но нам не удалось проверить разрядность. " +
                 "Установлена ли у вас 32-x разрядная версия?",
-                new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), iBits: AppBits._32bits)
+                new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), iBits: AppBits._32bits))
                 {
                     SuccessResult = SuccessResult.Create("Версия и разрядность MS Office соотвествуют требованиям"),
                     FailResult = FailResult.Create(
                         "Версия или разрядность MS Office не соответствует требованиям <br>" +
                         "(должна быть не ниже версии 2007 и выше только с 32х разрядностью ) <br>" +
                         "Пожалуйста, обновите MS Office.")
-                }));
+                });
 
             scenario.Steps.Add(new Step("Наличие \"Crystal Reports\"",
                 new CompareVersionAction(AvailablePrograms.CrystalReports, null,
@@ -229,12 +229,12 @@ namespace ConfigurationChecker.Models
             if (luchType == LuchParam.Email)
                 scenario.Steps.Add(new AskStep("Microsoft Outlook",
                     "Используете ли вы exchange-сервера?",
-                    new CompareVersionAction(AvailablePrograms.Outlook, new Version("9.0"), iBits: AppBits._32bits)
+                    new CompareVersionAction(AvailablePrograms.Outlook, new Version("9.0"), iBits: AppBits._32bits))
                     {
                         FailResult = SuccessResult.Create("Шаг успешно пройден"),
                         SuccessResult = SuccessResult.Create(
                             "Рекомендуем использовать версию MS Outlook 32-x битную")
-                    }));
+                    });
 
             return scenario;
         }

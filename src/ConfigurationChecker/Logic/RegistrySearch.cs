@@ -11,7 +11,8 @@ namespace ConfigurationChecker.Logic
             new ProgramWithParamsForSearch(AvailablePrograms.Firefox, new List<string> {"Mozilla Firefox"}, new List<string>()),
             new ProgramWithParamsForSearch(AvailablePrograms.InternetExplorer, new List<string>(), new List<string>
                 {@"SOFTWARE\Microsoft\Internet Explorer"}),
-            new ProgramWithParamsForSearch(AvailablePrograms.DotNetFramework, new List<string>(), new List<string>()),
+            new ProgramWithParamsForSearch(AvailablePrograms.DotNetFramework, new List<string>(), new List<string>
+                {@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full"}),
             new ProgramWithParamsForSearch(AvailablePrograms.ValidataCSP, new List<string>
                 {"Валидата CSP", "Validata CSP"}, new List<string>()),
             new ProgramWithParamsForSearch(AvailablePrograms.CertificateStoreRsa, new List<string>

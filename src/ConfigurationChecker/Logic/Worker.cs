@@ -1,8 +1,5 @@
 using System.Linq;
 using ConfigurationChecker.GUI;
-using ConfigurationChecker.GUI.Controls;
-using ConfigurationChecker.Helpers;
-using ConfigurationChecker.Helpers.Json;
 using ConfigurationChecker.Models;
 
 namespace ConfigurationChecker.Logic

@@ -8,7 +8,6 @@ using ConfigurationChecker.Extensions;
 using ConfigurationChecker.GUI.Windows;
 using ConfigurationChecker.Logic;
 using ConfigurationChecker.Models;
-using Elysium.Extensions;
 
 namespace ConfigurationChecker.GUI.Pages
 {
