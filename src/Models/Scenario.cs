@@ -396,14 +396,7 @@ namespace ConfigurationChecker.Models
 
                 new Step("Версия браузера Internet Explorer", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("11.0"),  iBits: AppBits.All)),
 
-                new Step("Доступность сервисов", new CheckConnectionsFromListAction(new List<(string, int)>()
-                {
-                    ("203.0.113.35", 443),
-                    ("203.0.113.135", 443),
-                    ("203.0.113.240", 443),
-                    ("203.0.113.134", 443),
-                    ("203.0.113.241", 443),
-                }, false)),
+                new Step("Доступность сервисов", new CheckConnectionsFromListAction(Configuration.Instance.InternetBankClientAddresses, false)),
             };
 
             return scenario;

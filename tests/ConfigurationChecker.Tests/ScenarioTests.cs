@@ -140,6 +140,31 @@ namespace ConfigurationChecker.Tests
             AssertStatuses(step, Success, Info, Success, Success, Success, Success);
         }
 
+        [Theory]
+        [InlineData(true, Success)]
+        [InlineData(false, Fail)]
+        public void InternetBankClientNeedsOneServiceUp(bool oneUp, StepStatus services)
+        {
+            InstallCryptography();
+            SetValues(@"SOFTWARE\Microsoft\Internet Explorer", ("svcVersion", "11.0.19041"));
+            var closed = Listen();
+            var open = Listen();
+            Configuration.Instance.InternetBankClientAddresses = new List<(string ip, int port)>
+            {
+                ("127.0.0.1", closed.Port()),
+                ("127.0.0.1", open.Port())
+            };
+            closed.Stop();
+            if (!oneUp)
+                open.Stop();
+
+            var step = Run(Scenario.InternetBankClient());
+            open.Stop();
+
+            AssertStatuses(step, services, Info, Success, Success, Success, services);
+            Assert.StartsWith(oneUp ? "Сервис доступен" : "Не все сервисы доступны", step.Steps[4].AResult.Content);
+        }
+
         [Fact]
         public void WebService()
         {

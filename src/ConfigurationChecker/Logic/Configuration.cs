@@ -26,6 +26,7 @@ namespace ConfigurationChecker.Logic
         public Dictionary<CryptoParam, string> SerialNumberCyribexCertificate { get; set; }
         public Dictionary<CryptoParam, string> WebServiceOnyxAddress { get; set; }
         public List<string> LdapAddresses { get; set; }
+        public List<(string ip, int port)> InternetBankClientAddresses { get; set; }
         public int WebTimeout { get; set; }
 
         public static Configuration Instance => _instance;
@@ -79,6 +80,14 @@ namespace ConfigurationChecker.Logic
                 {
                     "ldap://vcert.pki.example:50001/C=RU",
                     "ldap://vcert.pki.example:50005/C=RU"
+                },
+                InternetBankClientAddresses = new List<(string ip, int port)>
+                {
+                    ("203.0.113.35", 443),
+                    ("203.0.113.135", 443),
+                    ("203.0.113.240", 443),
+                    ("203.0.113.134", 443),
+                    ("203.0.113.241", 443),
                 },
                 WebTimeout = 10000,
                 SerialNumberCyribexCertificate = new Dictionary<CryptoParam, string>
