@@ -135,6 +135,20 @@ namespace ConfigurationChecker.Tests
             Assert.Null(steps.FindPrev(a, out _));
         }
 
+        [Theory]
+        [InlineData("8.0.2039", "Текущая версия MS SQL Server используемая в ПО \"Луч\" не удовлетворяет требованиям")]
+        [InlineData(null, "Не удалось узнать версию MS SQL Server, пожалуйста, убедитесь, что версия сервера не ниже 2005г")]
+        public void LuchDatabaseVersion(string version, string content)
+        {
+            var sql = version == null ? Listen() : ServeSql(version);
+            InstallLuch(sql.Port());
+            if (version == null)
+                sql.Stop();
+
+            Assert.Equal(content, new CheckLuchDBAction().Execute().Content);
+            sql.Stop();
+        }
+
         [Fact]
         public void ConnectionAnswers()
         {

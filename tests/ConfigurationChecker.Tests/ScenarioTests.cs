@@ -80,13 +80,8 @@ namespace ConfigurationChecker.Tests
         public void LuchWeb()
         {
             InstallCryptography();
-            var folder = Folder("Luch");
-            var closed = Listen();
-            File.WriteAllText(Path.Combine(folder, "Luch.exe.config"),
-                "<configuration><connectionStrings><add name=\"Luch\" connectionString=\"Data Source=127.0.0.1," +
-                closed.Port() + ";Initial Catalog=Luch;User ID=luch;Password=luch;Connect Timeout=3\"/></connectionStrings></configuration>");
-            closed.Stop();
-            Install("ПО «Луч»", "3.1.0", Uninstall32, folder);
+            var sql = ServeSql("9.0.5000");
+            InstallLuch(sql.Port());
             Install("Microsoft Office Professional Plus 2010", "14.0.7015.1000", Uninstall32);
             Install("CrystalReports Runtime", "13.0.20.2399");
             var ldap = new[] { Listen(), Listen() };
@@ -98,10 +93,10 @@ namespace ConfigurationChecker.Tests
                 var step = Run(Scenario.Luch(new[] { new ScenarioParam(AvaliableParams.LuchParam, LuchParam.Web) }));
 
                 // Mono has no WMI: the memory is unknown
-                AssertStatuses(step, Fail, Success, Success, Fail, Success, Success, Fail, Success, Success, Success, Success);
-                Assert.Contains("Не удалось узнать версию MS SQL Server", step.Steps[5].AResult.Content);
+                AssertStatuses(step, Fail, Success, Success, Fail, Success, Success, Success, Success, Success, Success, Success);
+                Assert.Contains("<b>Установленная версия:</b> 9.0.5000", step.Steps[5].AResult.Body);
             }
-            foreach (var listener in ldap)
+            foreach (var listener in ldap.Append(sql))
                 listener.Stop();
         }
 

@@ -80,6 +80,28 @@ namespace ConfigurationChecker.Tests
             }
         }
 
+        /// <summary>
+        /// «Луч» (32-bit) whose .config names the MS SQL Server on this port
+        /// </summary>
+        public static void InstallLuch(int port)
+        {
+            var folder = Folder("Luch");
+            File.WriteAllText(Path.Combine(folder, "Luch.exe.config"),
+                "<configuration><connectionStrings><add name=\"Luch\" connectionString=\"Data Source=127.0.0.1," + port +
+                ";Initial Catalog=Luch;User ID=luch;Password=luch;Connect Timeout=3\"/></connectionStrings></configuration>");
+            Install("ПО «Луч»", "3.1.0", Uninstall32, folder);
+        }
+
+        /// <summary>
+        /// The MS SQL Server stand-in of that version on 127.0.0.1
+        /// </summary>
+        public static TcpListener ServeSql(string version)
+        {
+            var listener = Listen();
+            Task.Run(() => MsSqlServer.Program.Serve(listener, new Version(version)));
+            return listener;
+        }
+
         public static string Folder(string name)
         {
             return Directory.CreateDirectory(Path.Combine(Pc, name)).FullName;
