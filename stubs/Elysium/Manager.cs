@@ -26,7 +26,6 @@ namespace Elysium
             application.Resources["BackgroundBrush"] = theme == Theme.Dark ? dark : light;
             application.Resources["ForegroundBrush"] = theme == Theme.Dark ? light : dark;
             application.Resources["AccentBrush"] = accentBrush;
-            application.Resources["ContrastBrush"] = contrastBrush;
         }
     }
 }
