@@ -29,7 +29,7 @@ namespace ConfigurationChecker.Tests
         private static readonly string Pc = Path.Combine(Root, "pc");
         private static readonly string Profile = Path.Combine(Pc, "profile");
 
-        public static readonly X509Certificate2 Personal = Certificate("personal.cer");
+        public static readonly X509Certificate2 Personal = new X509Certificate2(Data("personal.cer"));
 
         static TestMachine()
         {
@@ -37,9 +37,9 @@ namespace ConfigurationChecker.Tests
             Environment.SetEnvironmentVariable("VALIDATA_PROFILE", Profile);
         }
 
-        public static X509Certificate2 Certificate(string name)
+        private static string Data(string name)
         {
-            return new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name));
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace ConfigurationChecker.Tests
         {
             var folder = Directory.CreateDirectory(Path.Combine(Profile, type.ToString())).FullName;
             foreach (var certificate in certificates)
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", certificate), Path.Combine(folder, certificate));
+                File.Copy(Data(certificate), Path.Combine(folder, certificate));
         }
 
         public static void SetStore(bool hasPersonal)
