@@ -170,5 +170,17 @@ namespace ConfigurationChecker.Tests
                 Assert.Null(InternalApi.IsConnectionAvailable("ldap://127.0.0.1:389/C=RU", false));
             }
         }
+
+        [Fact]
+        public void UnresolvedLdapHostIsReportedUnchecked()
+        {
+            var ldap = Listen();
+            var unresolved = "ldap://vcert.pki.invalid:389/C=RU";
+            var result = new CheckConnectionsFromListAction(new System.Collections.Generic.List<string> { $"ldap://127.0.0.1:{ldap.Port()}/C=RU", unresolved }).Execute();
+            ldap.Stop();
+
+            Assert.IsType<WarningResult>(result);
+            Assert.Contains($"{unresolved} - не удалось проверить", result.Body);
+        }
     }
 }

@@ -40,7 +40,13 @@ namespace ConfigurationChecker.Models.Actions
             var uri = new System.Uri(address);
             int port = uri.Port;
 
-            var ip = System.Net.Dns.GetHostAddresses(uri.Host)?.FirstOrDefault()?.ToString();
+            string ip;
+            try {
+                ip = System.Net.Dns.GetHostAddresses(uri.Host)?.FirstOrDefault()?.ToString();
+            }
+            catch(System.Net.Sockets.SocketException) {
+                ip = null;
+            }
 
             return (ip, port);
         }
