@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Net;
 using ConfigurationChecker.Extensions;
@@ -55,6 +56,21 @@ namespace ConfigurationChecker.Tests
             var result = new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), iBits: AppBits._32bits).Execute();
 
             Assert.Equal(content, result.Content);
+        }
+
+        [Fact]
+        public void ConfigurationReadsItsFileAndKeepsTheDefaultsItLacks()
+        {
+            var file = Path.Combine(Folder("Program"), "config.json");
+            File.WriteAllText(file, "{\"WebTimeout\": 1234, \"LdapAddresses\": [\"ldap://127.0.0.1:389/C=RU\"]}");
+
+            var configuration = Configuration.Load(file);
+
+            Assert.Equal(1234, configuration.WebTimeout);
+            Assert.Equal(new[] { "ldap://127.0.0.1:389/C=RU" }, configuration.LdapAddresses);
+            var saved = Configuration.Load(file);
+            Assert.Equal(1234, saved.WebTimeout);
+            Assert.Equal(5, saved.InternetBankClientAddresses.Count(x => x.ip != null && x.port == 443));
         }
 
         [Theory]

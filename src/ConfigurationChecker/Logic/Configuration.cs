@@ -104,7 +104,11 @@ namespace ConfigurationChecker.Logic
                 VersionValidataCsp = "6.0.451.0",
             };
 
-            conf.Save(DefaultFileName);
+            if (File.Exists(fileName))
+                JsonConvert.PopulateObject(File.ReadAllText(fileName), conf,
+                    new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+
+            conf.Save(fileName);
             return conf;
         }
     }
