@@ -141,7 +141,7 @@ namespace ConfigurationChecker.GUI.Pages
                 #pragma warning disable 168
                 var tmp = ScenarioParam.Pki;
                 #pragma warning restore 168
-                TextBlockSelectedProfile.Text = "Выбран";
+                TextBlockSelectedProfile.Text = tmp != null ? "Выбран" : "Не выбран";
             }
             catch (Exception ex)
             {
