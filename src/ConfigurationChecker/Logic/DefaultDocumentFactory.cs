@@ -200,6 +200,6 @@ namespace ConfigurationChecker.Logic
             return document;
         }
         
-        public static FlowDocument DefaultDocument { get; set; } = new FlowDocument();
+        public static FlowDocument DefaultDocument => new FlowDocument();
     }
 }
