@@ -22,7 +22,7 @@ namespace ConfigurationChecker.Models.Actions
                 case true:
                     return SuccessResult.Create("Страница " + Address + " доступна");
                 case false:
-                    return FailResult.Create("Страница " + Address + " не доступна", Decription);
+                    return FailResult.Create("Страница " + Address + " не доступна", $"<p>{Decription}</p>");
                 case null:
                     return WarningResult.Create("Не удалось проверить доступность страницы " + Address);
                 default:
