@@ -48,7 +48,7 @@ namespace ConfigurationChecker.GUI.Pages
             var existParam = _userParams.FirstOrDefault(x => x.Key == param.Key);
             if (existParam != null)
             {
-                existParam.Value = param.Value;
+                _userParams[_userParams.IndexOf(existParam)] = param;
                 return;
             }
             _userParams.Add(param);
