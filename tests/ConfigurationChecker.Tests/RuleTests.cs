@@ -53,7 +53,7 @@ namespace ConfigurationChecker.Tests
                 Install("Microsoft Office Standard", version, uninstall);
             InternalApi.StartSearchAllAppsInfo();
 
-            var result = new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), iBits: AppBits._32bits).Execute();
+            var result = new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), requiredBits: AppBits._32bits).Execute();
 
             Assert.Equal(content, result.Content);
         }

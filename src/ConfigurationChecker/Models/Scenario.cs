@@ -118,7 +118,7 @@ namespace ConfigurationChecker.Models
                 new Step("NET Framework 4.8", new CompareVersionAction(
                     AvailablePrograms.DotNetFramework,
                     new Version("4.8"), 
-                    iBits: AppBits.All) { IsBitsImportant = false }),
+                    requiredBits: AppBits.All) { IsBitsImportant = false }),
 
                 new Step("Версия \"Криптосервиса\"", new CompareVersionAction(
                     AvailablePrograms.CryptographicService,
@@ -199,7 +199,7 @@ namespace ConfigurationChecker.Models
             scenario.Steps.Add(new AskStep("Версия MS Office",
                 "Версия MS Office соответствует требованиям, но нам не удалось проверить разрядность. " +
                 "Установлена ли у вас 32-x разрядная версия?",
-                new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), iBits: AppBits._32bits))
+                new CompareVersionAction(AvailablePrograms.Office, new Version("12.0"), requiredBits: AppBits._32bits))
                 {
                     SuccessResult = SuccessResult.Create("Версия и разрядность MS Office соотвествуют требованиям"),
                     FailResult = FailResult.Create(
@@ -229,7 +229,7 @@ namespace ConfigurationChecker.Models
             if (luchType == LuchParam.Email)
                 scenario.Steps.Add(new AskStep("Microsoft Outlook",
                     "Используете ли вы exchange-сервера?",
-                    new CompareVersionAction(AvailablePrograms.Outlook, new Version("9.0"), iBits: AppBits._32bits))
+                    new CompareVersionAction(AvailablePrograms.Outlook, new Version("9.0"), requiredBits: AppBits._32bits))
                     {
                         FailResult = SuccessResult.Create("Шаг успешно пройден"),
                         SuccessResult = SuccessResult.Create(
@@ -273,10 +273,10 @@ namespace ConfigurationChecker.Models
             switch (webCabType)
             {
                 case WebCabinetParam.InternetExplorer:
-                    scenario.Steps.Add(new Step("Версия \"Internet Explorer\"", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("11.0"), iBits: AppBits.All)));
+                    scenario.Steps.Add(new Step("Версия \"Internet Explorer\"", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("11.0"), requiredBits: AppBits.All)));
                     break;
                 case WebCabinetParam.GoogleChrome:
-                    scenario.Steps.Add(new Step("Версия \"Google Chrome\"", new CompareVersionAction(AvailablePrograms.Chrome, new Version("108.0"), iBits: AppBits.All) { IsBitsImportant = false }));
+                    scenario.Steps.Add(new Step("Версия \"Google Chrome\"", new CompareVersionAction(AvailablePrograms.Chrome, new Version("108.0"), requiredBits: AppBits.All) { IsBitsImportant = false }));
                     break;
             }
 
@@ -308,7 +308,7 @@ namespace ConfigurationChecker.Models
                 case WebCabinetReposParam.IeActiveX:
                     scenario.Steps.Add(new Step("Версия браузера Internet Explorer",
                         new CompareVersionAction(AvailablePrograms.InternetExplorer,
-                            new Version("8.0"), iBits: AppBits.All)));
+                            new Version("8.0"), requiredBits: AppBits.All)));
 
                     scenario.Steps.Add(new Step("ActiveX компонент",
                         new CompareVersionAction(AvailablePrograms.ActiveX,
@@ -316,17 +316,17 @@ namespace ConfigurationChecker.Models
                             "http://vendor.example/pki/DPR.ActiveX.Setup.msi", 
                             AppBits.All)));
 
-                    scenario.Steps.Add(new Step("Версия \"NET Framework\"", new CompareVersionAction(AvailablePrograms.DotNetFramework, new Version("4.8"), iBits: AppBits.All) { IsBitsImportant = false }));
+                    scenario.Steps.Add(new Step("Версия \"NET Framework\"", new CompareVersionAction(AvailablePrograms.DotNetFramework, new Version("4.8"), requiredBits: AppBits.All) { IsBitsImportant = false }));
 
                     break;
                 case WebCabinetReposParam.InternetExplorer:
-                    scenario.Steps.Add(new Step("Версия браузера Internet Explorer", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("9.0"), iBits: AppBits.All)));
+                    scenario.Steps.Add(new Step("Версия браузера Internet Explorer", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("9.0"), requiredBits: AppBits.All)));
                     break;
                 case WebCabinetReposParam.GoogleChrome:
-                    scenario.Steps.Add(new Step("Версия браузера Google Chrome", new CompareVersionAction(AvailablePrograms.Chrome, new Version("108.0"), iBits: AppBits.All) { IsBitsImportant = false }));
+                    scenario.Steps.Add(new Step("Версия браузера Google Chrome", new CompareVersionAction(AvailablePrograms.Chrome, new Version("108.0"), requiredBits: AppBits.All) { IsBitsImportant = false }));
                     break;
                 case WebCabinetReposParam.Firefox:
-                    scenario.Steps.Add(new Step("Версия браузера Firefox", new CompareVersionAction(AvailablePrograms.Firefox, new Version("20.0"), iBits: AppBits.All)));
+                    scenario.Steps.Add(new Step("Версия браузера Firefox", new CompareVersionAction(AvailablePrograms.Firefox, new Version("20.0"), requiredBits: AppBits.All)));
                     break;
             }
 
@@ -354,7 +354,7 @@ namespace ConfigurationChecker.Models
 
                 new Step("Операционная система", WindowsVersionAction.NotLessWin8),
 
-                new Step("Версия \"NET Framework\"", new CompareVersionAction(AvailablePrograms.DotNetFramework, new Version("4.8"),  iBits: AppBits.All) { IsBitsImportant = false }),
+                new Step("Версия \"NET Framework\"", new CompareVersionAction(AvailablePrograms.DotNetFramework, new Version("4.8"),  requiredBits: AppBits.All) { IsBitsImportant = false }),
 
                 new Step("Интеграционный шлюз", new CompareVersionAction(AvailablePrograms.IGate,
                     null,
@@ -394,7 +394,7 @@ namespace ConfigurationChecker.Models
 
                 new Step("Операционная система", WindowsVersionAction.NotLessWin7),
 
-                new Step("Версия браузера Internet Explorer", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("11.0"),  iBits: AppBits.All)),
+                new Step("Версия браузера Internet Explorer", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("11.0"),  requiredBits: AppBits.All)),
 
                 new Step("Доступность сервисов", new CheckConnectionsFromListAction(Configuration.Instance.InternetBankClientAddresses, false)),
             };
@@ -420,25 +420,25 @@ namespace ConfigurationChecker.Models
                         "содержанием информации об успешном заведении Технического администратора в Web-кабинете.</p>",
                 }),
 
-                 new Step("Версия \"FireFox\"", new CompareVersionAction(AvailablePrograms.Firefox, new Version("19.0"),  iBits: AppBits.All)),
+                 new Step("Версия \"FireFox\"", new CompareVersionAction(AvailablePrograms.Firefox, new Version("19.0"),  requiredBits: AppBits.All)),
 
-                new Step("Версия \"NET Framework\"", new CompareVersionAction(AvailablePrograms.DotNetFramework, new Version("4.5"),  iBits: AppBits.All) { IsBitsImportant = false }),
+                new Step("Версия \"NET Framework\"", new CompareVersionAction(AvailablePrograms.DotNetFramework, new Version("4.5"),  requiredBits: AppBits.All) { IsBitsImportant = false }),
 
-                 new Step("Версия \"IE\"", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("8.0"),  iBits: AppBits.All)),
+                 new Step("Версия \"IE\"", new CompareVersionAction(AvailablePrograms.InternetExplorer, new Version("8.0"),  requiredBits: AppBits.All)),
 
-                new Step("Версия \"Google Chrome\"", new CompareVersionAction(AvailablePrograms.Chrome, new Version("20.0"), "https://google.com", iBits: AppBits.All) { IsBitsImportant = false }),
+                new Step("Версия \"Google Chrome\"", new CompareVersionAction(AvailablePrograms.Chrome, new Version("20.0"), "https://google.com", requiredBits: AppBits.All) { IsBitsImportant = false }),
 
                 new Step("Версия ПО \"Справочник сертификатов ПКЗИ СЭД МБ\"",
                     new CompareVersionAction(AvailablePrograms.CertificateStoreRsa,
                         new Version(Configuration.Instance.VersionCertificateStore),
                         "https://www.exchange.example/s1292",
-                        iBits: AppBits.All)),
+                        requiredBits: AppBits.All)),
 
                 new Step("Версия ПО \"Справочник сертификатов АПК Клиент МБ \"",
                     new CompareVersionAction(AvailablePrograms.CertificateStoreGost,
                         new Version(Configuration.Instance.VersionCertificateStore),
                         "https://www.exchange.example/s1292",
-                        iBits: AppBits.All)),
+                        requiredBits: AppBits.All)),
 
                 new Step("Версия ПО \"Валидата\"", new CompareVersionAction(AvailablePrograms.ValidataCSP, new Version(Configuration.Instance.VersionValidataCsp), "https://www.exchange.example/s1292", AppBits.All)),
 

@@ -36,11 +36,11 @@ namespace ConfigurationChecker.Models.Actions
 
         public string Note { get; set; } = null;
 
-        public CompareVersionAction(AvailablePrograms programName, Version requairedVersion = null, string downloadLink = null, AppBits iBits = AppBits.All)
+        public CompareVersionAction(AvailablePrograms programName, Version requairedVersion = null, string downloadLink = null, AppBits requiredBits = AppBits.All)
         {
             ProgramName = programName;
             RequairedVersion = requairedVersion ?? DefaultVersion;
-            RequiredBits = iBits;
+            RequiredBits = requiredBits;
             DownloadLink = downloadLink;
         }
 
