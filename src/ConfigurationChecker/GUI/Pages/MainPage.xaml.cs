@@ -138,10 +138,7 @@ namespace ConfigurationChecker.GUI.Pages
             try
             {
                 ScenarioParam.Pki = null;
-                #pragma warning disable 168
-                var tmp = ScenarioParam.Pki;
-                #pragma warning restore 168
-                TextBlockSelectedProfile.Text = tmp != null ? "Выбран" : "Не выбран";
+                TextBlockSelectedProfile.Text = ScenarioParam.Pki != null ? "Выбран" : "Не выбран";
             }
             catch (Exception ex)
             {
