@@ -38,8 +38,8 @@ namespace ConfigurationChecker.Models
 
         public static string GetDescription(string memberName)
         {
-            var f = typeof(Scenario).GetMembers().FirstOrDefault(x => x.Name == memberName);
-            var attributes = f?.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            var member = typeof(Scenario).GetMembers().FirstOrDefault(x => x.Name == memberName);
+            var attributes = member?.GetCustomAttributes(typeof(DescriptionAttribute), false);
             var desc = attributes?.FirstOrDefault() as DescriptionAttribute;
             return desc?.Description;
         }

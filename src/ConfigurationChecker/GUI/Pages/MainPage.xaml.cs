@@ -111,10 +111,10 @@ namespace ConfigurationChecker.GUI.Pages
 
         private void ComboBoxUserParameters_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = ComboBoxUserParameters.SelectedItem as ScenarioParam;
-            if (cmb == null)
+            var param = ComboBoxUserParameters.SelectedItem as ScenarioParam;
+            if (param == null)
                 return;
-            SetUserParam(cmb);
+            SetUserParam(param);
             TextBlockPath.Visibility = UserParamPath.Visibility = Visibility.Collapsed;
             ButtonStart.IsEnabled = ComboBoxUserParameters.SelectedIndex >= 0;
         }

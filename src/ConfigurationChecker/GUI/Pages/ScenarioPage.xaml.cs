@@ -66,19 +66,19 @@ namespace ConfigurationChecker.GUI.Pages
         private void ButtonPrev_OnClick(object sender, RoutedEventArgs e)
         {
             var current = TreeViewSteps.SelectedItem as Step;
-            var next = Scenario.Steps.FindPrev(current, out var step);
-            if (step != null)
-                step.IsExpanded = true;
-            if (next != null)
-                next.IsSelected = true;
+            var prev = Scenario.Steps.FindPrev(current, out var parent);
+            if (parent != null)
+                parent.IsExpanded = true;
+            if (prev != null)
+                prev.IsSelected = true;
         }
 
         private void ButtonNext_OnClick(object sender, RoutedEventArgs e)
         {
             var current = TreeViewSteps.SelectedItem as Step;
-            var next = Scenario.Steps.FindNext(current, out var step);
-            if (step != null)
-                step.IsExpanded = true;
+            var next = Scenario.Steps.FindNext(current, out var parent);
+            if (parent != null)
+                parent.IsExpanded = true;
             if (next != null)
                 next.IsSelected = true;
         }

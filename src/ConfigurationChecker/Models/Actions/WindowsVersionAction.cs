@@ -20,7 +20,7 @@ namespace ConfigurationChecker.Models.Actions
         public AResult Execute()
         {
             var winVersion = InternalApi.GetWindowsVersion();
-            var intVersion = InternalApi.GetWindowsVersionString();
+            var versionNumber = InternalApi.GetWindowsVersionString();
 
             if(RequiredVersions.Contains(winVersion)) {
                 return new SuccessResult()
@@ -28,7 +28,7 @@ namespace ConfigurationChecker.Models.Actions
                     Content = "Требуемая версия Windows удовлетворяет требованиям",
                     Body = $"<h3 class=\"success\">Версия Windows удовлетворяет требованиям</h3>" +
                             $"<p><b>Поддерживаемые версии:</b> {string.Join(", ", RequiredVersions.Select(x => x.ToDescription()))}</p>" +
-                            $"<p><b>Ваша версия Windows:</b> {winVersion.ToDescription()} ({intVersion})</p>",
+                            $"<p><b>Ваша версия Windows:</b> {winVersion.ToDescription()} ({versionNumber})</p>",
                 };
             }
             return new FailResult()
@@ -36,7 +36,7 @@ namespace ConfigurationChecker.Models.Actions
                 Content = "Требуемая версия Windows не удовлетворяет требованиям",
                 Body = $"<h3 class=\"fail\">Версия Windows не удовлетворяет требованиям</h3>" +
                         $"<p><b>Поддерживаемые версии:</b> {string.Join(", ", RequiredVersions.Select(x => x.ToDescription()))}</p>" +
-                        $"<p><b>Ваша версия Windows:</b> {winVersion.ToDescription()} ({intVersion})</p>" +
+                        $"<p><b>Ваша версия Windows:</b> {winVersion.ToDescription()} ({versionNumber})</p>" +
                         $"<p>Переустановите операционную систему или замените компьютер</p>",
             };
         }
