@@ -29,9 +29,7 @@ namespace ConfigurationChecker.Logic
         public List<(string ip, int port)> InternetBankClientAddresses { get; set; }
         public int WebTimeout { get; set; }
 
-        public static Configuration Instance => _instance;
-
-        private static Configuration _instance { get; } = Load();
+        public static Configuration Instance { get; } = Load();
 
 
         public bool Save(string fileName = DefaultFileName)

@@ -48,7 +48,7 @@ namespace ConfigurationChecker.Models.Actions
         {
             var versions = InternalApi.GetProgramVersions(ProgramName);
 
-            if((versions.Select(x => x.Version).ToArray().Max() >= RequairedVersion && RequiredBits == AppBits.All) ||
+            if((versions.Select(x => x.Version).Max() >= RequairedVersion && RequiredBits == AppBits.All) ||
                                                                     (RequiredBits != AppBits.All && versions.Exists(x => x.Version >= RequairedVersion && x.Bits == RequiredBits))) {
                 return new SuccessResult
                 {
