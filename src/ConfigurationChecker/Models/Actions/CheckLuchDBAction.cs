@@ -29,7 +29,7 @@ namespace ConfigurationChecker.Models.Actions
                 return FailResult.Create("Не удалось узнать версию MS SQL Server, пожалуйста, убедитесь, что версия сервера не ниже 2005г");
             }
 
-            if(dbVersion.Major >= 9 && dbVersion.Major <= 1000)//2005 - ...
+            if(dbVersion.Major >= RequairedVersion.Major && dbVersion.Major <= 1000)//2005 - ...
             {
                 return new SuccessResult
                 {
