@@ -180,6 +180,8 @@ namespace ConfigurationChecker.Tests
                 ScenarioParam.Pki = null;
                 Assert.Contains("500", Assert.IsType<string>(InternalApi.IsOnyxConnectionAvailable(failing)));
                 Assert.Equal(false, InternalApi.IsOnyxConnectionAvailable(closedAddress));
+                using (var client = new ExtendedWebClient(ScenarioParam.Pki.PersonalCertificate) { Proxy = new WebProxy(failing) })
+                    Assert.Equal(WebExceptionStatus.ProtocolError, Assert.Throws<WebException>(() => client.DownloadString("http://onyx.invalid/")).Status);
 
                 Assert.Equal(true, InternalApi.IsConnectionAvailable(failing, false));
                 Assert.Equal(false, InternalApi.IsConnectionAvailable(closedAddress, false));

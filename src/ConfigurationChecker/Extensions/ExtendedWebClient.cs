@@ -15,7 +15,7 @@ namespace ConfigurationChecker.Extensions
 
         protected override WebRequest GetWebRequest(Uri address)
         {
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create(address);
+            var httpWebRequest = (HttpWebRequest)base.GetWebRequest(address);
             httpWebRequest.ClientCertificates.Add(certificate);
             httpWebRequest.Credentials = this.Credentials;
             return httpWebRequest;
