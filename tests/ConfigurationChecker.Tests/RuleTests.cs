@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Xml.Linq;
 using ConfigurationChecker.Extensions;
 using ConfigurationChecker.Logic;
 using ConfigurationChecker.Models;
@@ -71,6 +72,8 @@ namespace ConfigurationChecker.Tests
             var saved = Configuration.Load(file);
             Assert.Equal(1234, saved.WebTimeout);
             Assert.Equal(5, saved.InternetBankClientAddresses.Count(x => x.ip != null && x.port == 443));
+            Assert.True(Configuration.Save(saved, file + ".xml", Configuration.FileType.Xml));
+            Assert.Equal("1234", XDocument.Load(file + ".xml").Root.Element("WebTimeout").Value);
         }
 
         [Theory]

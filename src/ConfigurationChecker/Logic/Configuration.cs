@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.Serialization;
 using ConfigurationChecker.Models;
 using Newtonsoft.Json;
 
@@ -52,12 +51,8 @@ namespace ConfigurationChecker.Logic
 
 
                     case FileType.Xml:
-                        var serializer = new XmlSerializer(typeof(Configuration));
-
-                        using (var fs = new FileStream(fileName, FileMode.Create))
-                        {
-                            serializer.Serialize(fs, configuration);
-                        }
+                        JsonConvert.DeserializeXNode(JsonConvert.SerializeObject(configuration), nameof(Configuration))
+                            .Save(fileName);
 
                         break;
                 }
