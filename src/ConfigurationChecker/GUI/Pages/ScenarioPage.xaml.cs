@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Threading.Tasks;
@@ -15,6 +16,8 @@ namespace ConfigurationChecker.GUI.Pages
     {
         public Scenario Scenario { get; set; }
         public Window ParentWindow { get; set; }
+        private Step _resultStep;
+        private PropertyChangedEventHandler _resultChanged;
 
         public ScenarioPage(Scenario scenario)
         {
@@ -40,7 +43,10 @@ namespace ConfigurationChecker.GUI.Pages
                 if (args.PropertyName != nameof(Scenario.CurrentStep))
                     return;
                 RichTextBoxResult.Document = Scenario.CurrentStep.AResult?.Document ?? DefaultDocumentFactory.DefaultDocument;
-                Scenario.CurrentStep.PropertyChanged += (o, eventArgs) =>
+                if (_resultStep != null)
+                    _resultStep.PropertyChanged -= _resultChanged;
+                _resultStep = Scenario.CurrentStep;
+                Scenario.CurrentStep.PropertyChanged += _resultChanged = (o, eventArgs) =>
                 {
                     if (eventArgs.PropertyName != nameof(Scenario.CurrentStep.AResult))
                         return;
